@@ -19,10 +19,9 @@ public class Menu : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
-            // GetKey fires every frame while held, so a long press toggles repeatedly; the 0.2
-            // second delay only affects the canvas.
+            // One toggle per press; the 0.2 second delay only affects the canvas.
             StartCoroutine(ShowMenu());
         }
         if(menuOnOff)

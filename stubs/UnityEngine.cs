@@ -53,13 +53,15 @@ namespace UnityEngine
         public static float mouseX;
         public static HashSet<string> keys = new();
         static bool lastMouse;
+        static HashSet<string> lastKeys = new();
         public static bool GetMouseButton(int button) => mouse;
         public static bool GetMouseButtonDown(int button) => mouse && !lastMouse;
         public static bool GetMouseButtonUp(int button) => !mouse && lastMouse;
         public static float GetAxis(string axis) => mouseX;
         public static bool GetKey(string key) => keys.Contains(key);
         public static bool GetKey(KeyCode key) => GetKey(key.ToString().ToLower());
-        internal static void EndFrame() { lastMouse = mouse; }
+        public static bool GetKeyDown(KeyCode key) => GetKey(key) && !lastKeys.Contains(key.ToString().ToLower());
+        internal static void EndFrame() { lastMouse = mouse; lastKeys = new(keys); }
     }
 
     public class Object

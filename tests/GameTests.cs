@@ -156,12 +156,14 @@ public class GameTests
     public void EscapeShowsTheMenuAndFreezesTheBall()
     {
         Hole();
-        Run("hold 1", "key escape 0.02");
-        Assert.False(Shown("menucanvas"));
+        Run("hold 1", "key escape 0.2");
         var stopped = Ball.transform.position;
         Run("wait 0.2");
         Assert.True(Shown("menucanvas"));
         Assert.Equal(stopped, Ball.transform.position);
+        Run("key escape 0.2", "wait 0.2");
+        Assert.False(Shown("menucanvas"));
+        Assert.NotEqual(stopped, Ball.transform.position);
         Run("click Restart");
         Assert.Equal("StartMenu", Scene);
     }
