@@ -102,11 +102,7 @@ namespace UnityEngine
     {
         public Vector3 position, localEulerAngles;
         public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
-        public Quaternion localRotation
-        {
-            get => new Quaternion { eulerAngles = localEulerAngles };
-            set => localEulerAngles = value.eulerAngles;
-        }
+        public Quaternion localRotation { set => localEulerAngles = value.eulerAngles; }
         public void Rotate(float x, float y, float z) => localEulerAngles += new Vector3(x, y, z);
 
         // Turns about the vertical line through point; the sign comes from axis.y.
