@@ -101,7 +101,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Vector3 position, localEulerAngles;
-        public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
+        public Vector3 eulerAngles => localEulerAngles;
         public Quaternion localRotation { set => localEulerAngles = value.eulerAngles; }
         public void Rotate(float x, float y, float z) => localEulerAngles += new Vector3(x, y, z);
 
