@@ -40,7 +40,7 @@ public class GolfBall : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(input)
+        if(input && !FindObjectOfType<Menu>().menuOnOff)
         {
             if (Input.GetMouseButtonDown(0))
             {

@@ -156,6 +156,8 @@ public class GameTests
     public void EscapeShowsTheMenuAndFreezesTheBall()
     {
         Hole();
+        Run("key escape 0.2", "hold 0.2", "key escape 0.2");
+        Assert.Equal(0, Ball.score);
         Run("hold 1", "key escape 0.2");
         var stopped = Ball.transform.position;
         Run("wait 0.2");
