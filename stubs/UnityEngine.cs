@@ -59,8 +59,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => !mouse && lastMouse;
         public static float GetAxis(string axis) => mouseX;
         public static bool GetKey(string key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => GetKey(key.ToString().ToLower());
-        public static bool GetKeyDown(KeyCode key) => GetKey(key) && !lastKeys.Contains(key.ToString().ToLower());
+        public static bool GetKeyDown(KeyCode key) => keys.Except(lastKeys).Contains(key.ToString().ToLower());
         internal static void EndFrame() { lastMouse = mouse; lastKeys = new(keys); }
     }
 
